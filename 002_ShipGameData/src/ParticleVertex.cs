@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+
+namespace ShipGameData
+{
+    /// <summary>
+    /// Point-sprite vertex: a 12-byte position followed by a 4-byte point size, 16 bytes per
+    /// vertex.
+    /// </summary>
+    struct ParticleVertex
+    {
+        // Size of the particle vertex structure
+        public static int SizeInBytes = (3 + 1) * sizeof(float);
+
+        // Xyz for position
+        public Vector3 Position;
+
+        // W for size
+        public float Size;
+
+        /// <summary>
+        /// The PointSize element's offset is SizeInBytes minus one float, 12 bytes, so it sits
+        /// right after the three position floats. Both must change together if fields are added.
+        /// </summary>
+        public static readonly VertexElement[] VertexElements = new VertexElement[]
+        {
+            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
+            new VertexElement(0, (short)(SizeInBytes - sizeof(float)), VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
+        };
+    }
+}
