@@ -14,6 +14,8 @@ namespace ShipGame
             // owns.
             using (ShipGame game = new ShipGame())
             {
+                // The keyboard drives a stand-in game controller; the game has started SDL by now.
+                Stubs.KeyboardGamePad.Attach(game);
                 game.Run();
             }
         }

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ShipGameData.Managers;
-using ShipGameData.Serialization;
 
 namespace ShipGameData
 {
@@ -108,7 +107,7 @@ namespace ShipGameData
                     //in the future if I need another effect for a shader (Particles for example)
                     //I will create a new AssetType.
 
-                    meshPart.Effect = GlobalManagers.EnvironmentEffect.Clone(GlobalManagers.Graphics.GraphicsDevice);
+                    meshPart.Effect = GlobalManagers.EnvironmentEffect.Clone();
                     if (bRenderInAlpha)
                     {
                         meshPart.Effect.CurrentTechnique = meshPart.Effect.Techniques["ModelShader_Alpha"];    
@@ -138,13 +137,9 @@ namespace ShipGameData
             {
                 foreach (Effect effect in mesh.Effects)
                 {
-                    effect.Begin();
-
                     //State Start
                     foreach (EffectPass pass in effect.CurrentTechnique.Passes)
                     {
-                        pass.Begin();
-
                         // Order matters: both rotations and the scales are applied about the model
                         // origin, and translation comes last, so the object turns in place rather
                         // than orbiting.
@@ -195,11 +190,8 @@ namespace ShipGameData
                             }
                         }                       
 
-                        pass.End();
                     }
                     //State End
-
-                    effect.End();
                 }
                 mesh.Draw();
             }

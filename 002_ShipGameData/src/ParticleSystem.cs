@@ -132,7 +132,7 @@ namespace ShipGameData
             // Fade defaults to fully opaque for systems without per-particle fade.
             pEffect.Parameters["xCurrentFade"].SetValue(1.0f);
 
-            // Fading systems draw one point per Begin/End pair because xCurrentFade is a single
+            // Fading systems draw one point per pass because xCurrentFade is a single
             // effect parameter, so each particle needs its own value set before its draw.
             if (bHasFadeOnParticles)
             {
@@ -140,31 +140,25 @@ namespace ShipGameData
                 {
                     pEffect.Parameters["xCurrentFade"].SetValue(ParticleFades[pi]);
 
-                    pEffect.Begin();
                     foreach (EffectPass pass in pEffect.CurrentTechnique.Passes)
                     {
-                        pass.Begin();
+                        pass.Apply();
 
                         GlobalManagers.ParticleManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.PointList, ParticleVerticies, pi, 1);
-                        pass.End();
                     }
-                    pEffect.End();
 
                 }
             }
             else
             {
-                pEffect.Begin();
                 foreach (EffectPass pass in pEffect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
                     // This draws the full pool-sized array, which includes the unfilled default
                     // vertices past NumActiveParticles.
                     GlobalManagers.ParticleManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.PointList, ParticleVerticies, 0, ParticleVerticies.Length);
-                    pass.End();
                 }
-                pEffect.End();
             }
         }
 

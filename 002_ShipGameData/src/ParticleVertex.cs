@@ -10,7 +10,7 @@ namespace ShipGameData
     /// Point-sprite vertex: a 12-byte position followed by a 4-byte point size, 16 bytes per
     /// vertex.
     /// </summary>
-    struct ParticleVertex
+    struct ParticleVertex : IVertexType
     {
         // Size of the particle vertex structure
         public static int SizeInBytes = (3 + 1) * sizeof(float);
@@ -27,8 +27,11 @@ namespace ShipGameData
         /// </summary>
         public static readonly VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement(0, (short)(SizeInBytes - sizeof(float)), VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
+            new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+            new VertexElement(SizeInBytes - sizeof(float), VertexElementFormat.Single, VertexElementUsage.PointSize, 0),
         };
+
+        static readonly VertexDeclaration Declaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return Declaration; } }
     }
 }

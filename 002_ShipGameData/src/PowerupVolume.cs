@@ -6,19 +6,6 @@ using Microsoft.Xna.Framework.Input;
 namespace ShipGameData
 {
     /// <summary>
-    /// SpawnPowerup assigns a type and a matching texture together; adding a type needs both a
-    /// range there and a case in ApplyBonus.
-    /// </summary>
-    public enum PowerupType
-    {
-        POWERUP_WeaponUpgrade,
-        POWERUP_Health,
-        POWERUP_Life,
-        POWERUP_Shield,
-        POWERUP_Bomb
-    };
-
-    /// <summary>
     /// This class is the powerup volume. It basically just informs any clients
     /// what type of powerup it is so the spawner can be notified.
     /// </summary>

@@ -113,25 +113,25 @@ namespace ShipGameData
                         {
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_StraightShot_Level1_Power : WeaponID.WeaponID_StraightShot_Level1;
+                                    ID = bIsPower ? WeaponID.WEAPON_1_1_P : WeaponID.WEAPON_1_1_W;
                                     SoundID = global::SoundID.SOUND_StraightShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_StraightShot_Level2_Power : WeaponID.WeaponID_StraightShot_Level2;
+                                    ID = bIsPower ? WeaponID.WEAPON_1_2_P : WeaponID.WEAPON_1_2_W;
                                     SoundID = global::SoundID.SOUND_StraightShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_StraightShot_Level3_Power : WeaponID.WeaponID_StraightShot_Level3;
+                                    ID = bIsPower ? WeaponID.WEAPON_1_3_P : WeaponID.WEAPON_1_3_W;
                                     SoundID = global::SoundID.SOUND_StraightShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_StraightShot_Level4_Power : WeaponID.WeaponID_StraightShot_Level4;
+                                    ID = bIsPower ? WeaponID.WEAPON_1_4_P : WeaponID.WEAPON_1_4_W;
                                     SoundID = global::SoundID.SOUND_StraightShot_Level4;
                                 }
                                 break;
@@ -144,25 +144,25 @@ namespace ShipGameData
                         {
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_SpreadShot_Level1_Power : WeaponID.WeaponID_SpreadShot_Level1;
+                                    ID = bIsPower ? WeaponID.WEAPON_2_1_P : WeaponID.WEAPON_2_1_W;
                                     SoundID = global::SoundID.SOUND_SpreadShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_SpreadShot_Level2_Power : WeaponID.WeaponID_SpreadShot_Level2;
+                                    ID = bIsPower ? WeaponID.WEAPON_2_2_P : WeaponID.WEAPON_2_2_W;
                                     SoundID = global::SoundID.SOUND_SpreadShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_SpreadShot_Level3_Power : WeaponID.WeaponID_SpreadShot_Level3;
+                                    ID = bIsPower ? WeaponID.WEAPON_2_3_P : WeaponID.WEAPON_2_3_W;
                                     SoundID = global::SoundID.SOUND_SpreadShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_SpreadShot_Level4_Power : WeaponID.WeaponID_SpreadShot_Level4;
+                                    ID = bIsPower ? WeaponID.WEAPON_2_4_P : WeaponID.WEAPON_2_4_W;
                                     SoundID = global::SoundID.SOUND_SpreadShot_Level4;
                                 }
                                 break;
@@ -175,25 +175,25 @@ namespace ShipGameData
                         {
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_TrackShot_Level1_Power : WeaponID.WeaponID_TrackShot_Level1;
+                                    ID = bIsPower ? WeaponID.WEAPON_3_1_P : WeaponID.WEAPON_3_1_W;
                                     SoundID = global::SoundID.SOUND_TrackShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_TrackShot_Level2_Power : WeaponID.WeaponID_TrackShot_Level2;
+                                    ID = bIsPower ? WeaponID.WEAPON_3_2_P : WeaponID.WEAPON_3_2_W;
                                     SoundID = global::SoundID.SOUND_TrackShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_TrackShot_Level3_Power : WeaponID.WeaponID_TrackShot_Level3;
+                                    ID = bIsPower ? WeaponID.WEAPON_3_3_P : WeaponID.WEAPON_3_3_W;
                                     SoundID = global::SoundID.SOUND_TrackShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_TrackShot_Level4_Power : WeaponID.WeaponID_TrackShot_Level4;
+                                    ID = bIsPower ? WeaponID.WEAPON_3_4_P : WeaponID.WEAPON_3_4_W;
                                     SoundID = global::SoundID.SOUND_TrackShot_Level4;
                                 }
                                 break;
@@ -206,25 +206,25 @@ namespace ShipGameData
                         {
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_RTShot_Level1_Power : WeaponID.WeaponID_RTShot_Level1;
+                                    ID = bIsPower ? WeaponID.WEAPON_4_1_P : WeaponID.WEAPON_4_1_W;
                                     SoundID = global::SoundID.SOUND_RTShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_RTShot_Level2_Power : WeaponID.WeaponID_RTShot_Level2;
+                                    ID = bIsPower ? WeaponID.WEAPON_4_2_P : WeaponID.WEAPON_4_2_W;
                                     SoundID = global::SoundID.SOUND_RTShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_RTShot_Level3_Power : WeaponID.WeaponID_RTShot_Level3;
+                                    ID = bIsPower ? WeaponID.WEAPON_4_3_P : WeaponID.WEAPON_4_3_W;
                                     SoundID = global::SoundID.SOUND_RTShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
-                                    ID = bIsPower ? WeaponID.WeaponID_RTShot_Level4_Power : WeaponID.WeaponID_RTShot_Level4;
+                                    ID = bIsPower ? WeaponID.WEAPON_4_4_P : WeaponID.WEAPON_4_4_W;
                                     SoundID = global::SoundID.SOUND_RTShot_Level4;
                                 }
                                 break;

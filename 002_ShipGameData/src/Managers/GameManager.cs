@@ -20,11 +20,11 @@ namespace ShipGameData.Managers
         public const int MAX_LEVELS = 10;
         public const string LEVEL_EXT = ".xml";
         /// <summary>
-        /// Paths are relative to the working directory and joined with backslashes, so "Level1"
-        /// resolves to Content\Levels\Level1.xml.
+        /// Paths are relative to the working directory and joined with slashes, so "Level1"
+        /// resolves to Content/Levels/Level1.xml.
         /// </summary>
-        public const string LEVEL_PREFIX = "Content\\Levels\\";
-        public const string STATS_PREFIX = "Content\\GameStats\\";
+        public const string LEVEL_PREFIX = "Content/Levels/";
+        public const string STATS_PREFIX = "Content/GameStats/";
 
         /// <summary>
         /// The currently loaded level and game object objects

@@ -21,7 +21,7 @@ namespace ShipGameData.Managers
 			{
 				switch ((ModelType)i)
 				{
-					case ModelType.MODEL_Space:
+					case ModelType.MODEL_SpaceEnv:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\Space");
 						break;
 					case ModelType.MODEL_Clouds:
@@ -30,69 +30,68 @@ namespace ShipGameData.Managers
 					case ModelType.MODEL_PlayerShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Player_Ship");
 						break;
-					case ModelType.MODEL_Water:
+					case ModelType.MODEL_WaterGround:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\Water");
 						break;
-					case ModelType.MODEL_Projectile_1:
+					case ModelType.MODEL_StraightBullet:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\Projectile_01");
 						break;
-					case ModelType.MODEL_Projectile_2:
+					case ModelType.MODEL_TrackBullet:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\Projectile_02");
 						break;
-					case ModelType.MODEL_Projectile_Spread:
-						// MODEL_Projectile_Spread loads asset Projectile_04 and MODEL_Projectile_3
-						// loads Projectile_03; enum names and asset numbers do not match one to
-						// one.
+					case ModelType.MODEL_SpreadBullet:
+						// MODEL_SpreadBullet loads asset Projectile_04 and MODEL_RTBullet loads
+						// Projectile_03; enum order and asset numbers do not match one to one.
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\Projectile_04");
 						break;
-					case ModelType.MODEL_EnemyProjectile:
+					case ModelType.MODEL_EnemyBullet:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\EnemyProjectile");
 						break;
-					case ModelType.MODEL_Projectile_Missile:
+					case ModelType.MODEL_Missile:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\Missile");
 						break;
-					case ModelType.MODEL_Projectile_3:
+					case ModelType.MODEL_RTBullet:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Projectiles\\Projectile_03");
 						break;
 					case ModelType.MODEL_Shield:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Shield");
 						break;
-					case ModelType.MODEL_Powerup:
+					case ModelType.MODEL_Powerup1:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Powerup");
 						break;
-					case ModelType.MODEL_Frogger:
+					case ModelType.MODEL_FroggerShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Fighter_02_Frogger");
 						break;
-					case ModelType.MODEL_Missiler:
+					case ModelType.MODEL_MissileShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Bomber_03_Missiles");
 						break;
 					case ModelType.MODEL_Chopper:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Fighter_03_Chopper");
 						break;
-					case ModelType.MODEL_Bomber:
+					case ModelType.MODEL_DoorHatchShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Bomber_01_Bomber");
 						break;
-					case ModelType.MODEL_SeaBomber:
+					case ModelType.MODEL_360GunShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Bomber_02_RAILGUN");
 						break;
-					case ModelType.MODEL_Nessus:
+					case ModelType.MODEL_AdvancedFighterShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Fighter_01_Nessus");
 						break;
-					case ModelType.MODEL_Razer:
+					case ModelType.MODEL_RazorShip:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Ships\\Fighter_04_Razer");
 						break;
-					case ModelType.MODEL_AsteroidA:
+					case ModelType.MODEL_Asteroid:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\Asteroid_01");
 						break;
-					case ModelType.MODEL_Planet_ZZO:
+					case ModelType.MODEL_Planet:
 						// The enum name and the asset name differ here; the asset path is what is
 						// loaded.
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\Planet_ZOH");
 						break;
-					case ModelType.MODEL_Planet_ZZO_Cloud:
+					case ModelType.MODEL_PlanetClouds:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\ZOH_Clouds");
 						break;
-					case ModelType.MODEL_Planet_Gas:
+					case ModelType.MODEL_GasClouds:
 						ModelList[i] = ContentManager.Load<Model>("Models\\Environment\\Gas_Clouds");
 						break;
 					default:
@@ -112,7 +111,7 @@ namespace ShipGameData.Managers
 			// the end and throws, and negative values also throw.
 			if ((int)Type > (int)ModelType.MODEL_MAX)
 			{
-				return ModelList[(int)ModelType.MODEL_Space];
+				return ModelList[(int)ModelType.MODEL_SpaceEnv];
 			}
 
 			return ModelList[(int)Type];

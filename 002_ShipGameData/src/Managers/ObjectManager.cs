@@ -65,23 +65,17 @@ namespace ShipGameData.Managers
 
 		void SetupForRender()
 		{
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
+			GlobalManagers.Graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
 
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
+			GlobalManagers.Graphics.GraphicsDevice.BlendState = BlendState.Opaque;
 
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.SourceBlend = Blend.One;
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.DestinationBlend = Blend.One;
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
-
-			GlobalManagers.Graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-			GlobalManagers.Graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+			GlobalManagers.Graphics.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 		}
 
 		void SetupForAlphaRender()
 		{
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-			GlobalManagers.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
+			// Alpha objects add onto what is drawn (One/One/Add in the original render states).
+			GlobalManagers.Graphics.GraphicsDevice.BlendState = BlendState.Additive;
 		}
 
 		void RenderAlphaObjects()

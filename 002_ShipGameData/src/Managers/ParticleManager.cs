@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
@@ -28,7 +29,7 @@ namespace ShipGameData.Managers
 
         public void LoadContent(ContentManager ContentManager)
         {
-            ParticleVertexDeclaration = new VertexDeclaration(GraphicsDevice, ParticleVertex.VertexElements);
+            ParticleVertexDeclaration = new VertexDeclaration(ParticleVertex.VertexElements);
             PointSpriteEffect = ContentManager.Load<Effect>("Shaders\\PointSprite");
         }
 
@@ -67,28 +68,32 @@ namespace ShipGameData.Managers
 
         void SetupForParticleRendering()
         {
-            GraphicsDevice.VertexDeclaration = ParticleVertexDeclaration;
-            GraphicsDevice.RenderState.PointSpriteEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-            GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-            GraphicsDevice.RenderState.AlphaTestEnable = true;
+            // The point sprite shader sizes each point; it also caps the size at 2048.
+            glEnable(GL_PROGRAM_POINT_SIZE);
+            GraphicsDevice.BlendState = BlendState.NonPremultiplied;
             // Depth testing is off, so particles are never hidden by models and overlapping
             // sprites blend in draw order.
-            GraphicsDevice.RenderState.DepthBufferEnable = false;
-            GraphicsDevice.RenderState.PointSizeMax = 2048;
+            GraphicsDevice.DepthStencilState = DepthStencilState.None;
         }
 
         /// <summary>
-        /// Only the switches that would change later model drawing are turned back off. The vertex
-        /// declaration, blend factors and depth setting stay as set above.
+        /// Only the switches that would change later model drawing are turned back off. The depth
+        /// setting stays as set above.
         /// </summary>
         void ClearParticleRendering()
         {
-            GraphicsDevice.RenderState.PointSpriteEnable = false;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
+            glDisable(GL_PROGRAM_POINT_SIZE);
+            GraphicsDevice.BlendState = BlendState.Opaque;
         }
+
+        // MonoGame never lets a shader set the point size, so the switch is made through the GL
+        // context MonoGame created, found through the SDL library it has loaded.
+        const int GL_PROGRAM_POINT_SIZE = 0x8642;
+        delegate void GLCapability(int Capability);
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern IntPtr SDL_GL_GetProcAddress(string Proc);
+        static readonly GLCapability glEnable = Marshal.GetDelegateForFunctionPointer<GLCapability>(SDL_GL_GetProcAddress("glEnable"));
+        static readonly GLCapability glDisable = Marshal.GetDelegateForFunctionPointer<GLCapability>(SDL_GL_GetProcAddress("glDisable"));
 
         public ParticleSystem SpawnParticleSystem(Type SpawnClass, Vector3 SpawnLocation)
         {

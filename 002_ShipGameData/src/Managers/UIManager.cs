@@ -57,7 +57,7 @@ namespace ShipGameData.Managers
         {
             // Deferred sorting draws in list order, so objects added later appear on top of
             // earlier ones.
-            SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ScreenScale);
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null, ScreenScale);
             for (int i = 0; i < ActiveUIObjects.Count; i++)
             {
                 ActiveUIObjects[i].Draw(gameTime, SpriteBatch);
