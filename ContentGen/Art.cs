@@ -70,7 +70,7 @@ static class Art
         { "Asteroid_01", new Vector3(20, 20, 20) },
         { "Planet_ZOH", new Vector3(50, 50, 50) },
         { "ZOH_Clouds", new Vector3(50, 50, 50) },
-        { "Gas_Clouds", new Vector3(15, 1, 15) },
+        { "Gas_Clouds", new Vector3(10, 1, 10) },
     };
 
     public static Vector3 ModelHalfSize(string AssetName)

@@ -40,8 +40,16 @@ namespace ShipGameData.Managers
             ResetPositioning();
         }
 
+        /// <summary>
+        /// Like the objects, the camera holds still while the game is paused or over.
+        /// </summary>
         public void Update(GameTime gameTime)
         {
+            if (GlobalManagers.GameManager.IsPaused() || GlobalManagers.GameManager.IsGameOver())
+            {
+                return;
+            }
+
             CurrentTrack.GetCamPosition(gameTime, ref Position, ref LookAt);
             UpdateView();
         }
