@@ -68,8 +68,8 @@ static class Art
         { "Bomber_02_RAILGUN", new Vector3(1, 0.3f, 1) },   // Scale 20
         { "Bomber_03_Missiles", new Vector3(2000, 500, 2000) },    // Scale 0.01
         { "Asteroid_01", new Vector3(20, 20, 20) },
-        { "Planet_ZOH", new Vector3(50, 50, 50) },
-        { "ZOH_Clouds", new Vector3(50, 50, 50) },
+        { "Planet_ZOH", new Vector3(30, 30, 30) },
+        { "ZOH_Clouds", new Vector3(30, 30, 30) },
         { "Gas_Clouds", new Vector3(10, 1, 10) },
     };
 

@@ -93,6 +93,20 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>
+    /// An empty high score table, as on a first start: no save file, and the table loaded.
+    /// </summary>
+    public void FreshScores()
+    {
+        string SaveFile = Path.Combine(SaveFolder, "SavedGames", "Melmelin", "ScoreTable.sko");
+        if (File.Exists(SaveFile))
+        {
+            File.Delete(SaveFile);
+        }
+        GlobalManagers.GameManager.Scores = new ScoreTable();
+        Until(() => Field<bool>(GlobalManagers.GameManager.Scores, "bHasLoadedOnce"), 120);
+    }
+
+    /// <summary>
     /// Level 1 from the main menu: Start Game, then the first level.
     /// </summary>
     public PlayerShip StartLevel1()

@@ -87,7 +87,7 @@ public class JobTests
     public void LevelSelectShowsTheLevelsReachedAndBacksOut()
     {
         Fixture.Reset();
-        Fixture.Until(() => Field<bool>(GlobalManagers.GameManager.Scores, "bHasLoadedOnce"), 120);
+        Fixture.FreshScores();
         MainMenu Menu = GlobalManagers.GameManager.MainMenu;
 
         Fixture.Tap(Keys.A);
@@ -318,8 +318,9 @@ public class JobTests
         Fixture.Until(() => Ship.Health == Stats.Health_Player, 400);
         Fixture.Until(() => Field<object>(Ship, "CurState").ToString() == "Idle", 400);
 
+        // The last life goes to a shot, which the game handles after the ship.
         Ship.Lives = 1;
-        GlobalManagers.ObjectManager.Spawn(typeof(EnemyBoss_HatchDoor), Ship.Position);
+        EnemyShot(Ship.Position, Stats.Health_Player);
         Fixture.Frames(1);
         Assert.Equal(0, Ship.Lives);
         Assert.Equal(GameState.GAME_STATE_GameOver, GlobalManagers.GameManager.State);
@@ -392,24 +393,26 @@ public class JobTests
     }
 
     [Fact]
-    public void KillingTheFinalBossLeadsToTheNextLevelAndAfterTheLastToVictory()
+    public void KillingEachFinalBossLeadsToTheNextLevelAndAfterTheLastToVictory()
     {
         Fixture.StartLevel1();
-        Assert.Equal("Track2_level", GlobalManagers.SoundManager.MusicTrack.Name);
-        KillFinalBoss<EnemyBoss_HatchDoor>();
-
-        Fixture.Until(() => GlobalManagers.GameManager.State == GameState.GAME_STATE_LevelComplete, 400);
-        Assert.True(GlobalManagers.SoundManager.MusicTrack.IsStopped);
-        Fixture.Tap(Keys.A);
-        Assert.Equal(GameState.GAME_STATE_Game, GlobalManagers.GameManager.State);
-        Assert.Equal("Level 2", GlobalManagers.GameManager.CurrentLevel.LevelName);
-        Assert.Equal(2, GlobalManagers.GameManager.PlayerShip.LevelAchieved);
-        Assert.True(GlobalManagers.SoundManager.MusicTrack.IsPlaying);
-
-        Fixture.Reset();
-        GlobalManagers.GameManager.StartLevel("Level4");
-        KillFinalBoss<Enemy_AdvancedFighter>();
-        Fixture.Until(() => GlobalManagers.GameManager.State == GameState.GAME_STATE_Victory, 400);
+        for (int Level = 1; Level <= 4; Level++)
+        {
+            Assert.Equal("Level " + Level, GlobalManagers.GameManager.CurrentLevel.LevelName);
+            Assert.Equal("Track2_level", GlobalManagers.SoundManager.MusicTrack.Name);
+            KillFinalBoss();
+            Fixture.Until(() => GlobalManagers.GameManager.State != GameState.GAME_STATE_Game, 400);
+            Assert.True(GlobalManagers.SoundManager.MusicTrack.IsStopped);
+            if (Level < 4)
+            {
+                Assert.Equal(GameState.GAME_STATE_LevelComplete, GlobalManagers.GameManager.State);
+                Fixture.Tap(Keys.A);
+                Assert.Equal(GameState.GAME_STATE_Game, GlobalManagers.GameManager.State);
+                Assert.Equal(Level + 1, GlobalManagers.GameManager.PlayerShip.LevelAchieved);
+                Assert.True(GlobalManagers.SoundManager.MusicTrack.IsPlaying);
+            }
+        }
+        Assert.Equal(GameState.GAME_STATE_Victory, GlobalManagers.GameManager.State);
         Fixture.Tap(Keys.A);
         Assert.Equal(GameState.GAME_STATE_MainMenu, GlobalManagers.GameManager.State);
     }
@@ -418,13 +421,13 @@ public class JobTests
     /// Brings the level's last pod just ahead of the screen, waits for its boss to fly on and
     /// destroys it.
     /// </summary>
-    void KillFinalBoss<T>() where T : EnemyShip
+    void KillFinalBoss()
     {
         SpawnPod Final = GlobalManagers.GameManager.CurrentLevel.SpawnPods.Last();
         Assert.True(Final.bIsFinalBoss);
         Final.Position = GlobalManagers.CameraManager.LookAt + new Vector3(0, 0, -250);
-        Fixture.Until(() => Objects<T>().Any(), 60);
-        T Boss = Objects<T>().Single();
+        Fixture.Until(() => Objects<EnemyShip>().Any(Enemy => Enemy.bIsFinalBoss), 60);
+        EnemyShip Boss = Objects<EnemyShip>().Single(Enemy => Enemy.bIsFinalBoss);
         Fixture.Until(() => GlobalManagers.CameraManager.IsPositionOnScreen(Boss.Position), 600);
         Boss.TakeDamage(Boss.Health, null);
         Assert.True(Boss.bDestroy);

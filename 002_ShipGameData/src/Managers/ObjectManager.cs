@@ -36,6 +36,13 @@ namespace ShipGameData.Managers
 						}
 					}
 
+					// Game over takes the player out of the list during a collision, so the list can
+					// have become shorter than i.
+					if (i >= ObjectList.Count)
+					{
+						break;
+					}
+
 					if (ObjectList[i].bDestroy == true)
 					{
 						ObjectList[i].OnDestroy();
