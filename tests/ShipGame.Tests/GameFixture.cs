@@ -128,6 +128,17 @@ public class GameFixture : IDisposable
         return Ship;
     }
 
+    /// <summary>
+    /// Pauses and picks Exit, which saves the score and returns to the main menu.
+    /// </summary>
+    public void ExitFromPause()
+    {
+        Tap(Keys.Enter);
+        Tap(Keys.Down);
+        Tap(Keys.Down);
+        Tap(Keys.A);
+    }
+
     public static List<T> Objects<T>() where T : GameObject
     {
         List<GameObject> Found;

@@ -107,10 +107,7 @@ public class JobTests
         GlobalManagers.GameManager.LevelComplete();
         Fixture.Tap(Keys.A);
         Assert.Equal("Level 2", GlobalManagers.GameManager.CurrentLevel.LevelName);
-        Fixture.Tap(Keys.Enter);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.A);
+        Fixture.ExitFromPause();
         Assert.Equal(GameState.GAME_STATE_MainMenu, GlobalManagers.GameManager.State);
 
         Menu = GlobalManagers.GameManager.MainMenu;
@@ -384,10 +381,7 @@ public class JobTests
         Assert.NotEqual(CameraAt, GlobalManagers.CameraManager.LookAt);
 
         int Saved = GlobalManagers.GameManager.Scores.Scores.Count;
-        Fixture.Tap(Keys.Enter);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.A);
+        Fixture.ExitFromPause();
         Assert.Equal(GameState.GAME_STATE_MainMenu, GlobalManagers.GameManager.State);
         Assert.Equal(Saved + 1, GlobalManagers.GameManager.Scores.Scores.Count);
     }
@@ -438,10 +432,7 @@ public class JobTests
     {
         PlayerShip Ship = Fixture.StartLevel1();
         Ship.Score = 4321;
-        Fixture.Tap(Keys.Enter);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.Down);
-        Fixture.Tap(Keys.A);
+        Fixture.ExitFromPause();
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Fixture.SaveFolder, "SavedGames", "Melmelin", "ScoreTable.sko")));
 
         // A new table, as at the next start, loads the saved file after its start-up delay.
