@@ -16,8 +16,9 @@ static class Program
         string OutDir = args[0], SourceDir = args[1], FontFile = args[2];
 
         // The asset names are read from the code that loads them, so none can be left out.
+        // The reticule's origin is set in its pixels, so its texture has the 50×50 it is drawn at.
         foreach (string Name in Literals(SourceDir, "Managers/TextureManager.cs", @"""(Textures\\\\[^""]+)"""))
-            Write(OutDir, Name, Xnb.Texture(Art.TextureColor(Name)));
+            Write(OutDir, Name, Xnb.Texture(Art.TextureColor(Name), Name == @"Textures\plus" ? 50 : 4));
         foreach (string Name in Literals(SourceDir, "Managers/ModelManager.cs", @"""(Models\\\\[^""]+)"""))
             Write(OutDir, Name, Xnb.Model(Art.ModelHalfSize(Name)));
         Write(OutDir, Literals(SourceDir, "Managers/UIManager.cs", @"SpriteFont>\(""([^""]+)""").Single(), Xnb.Font(File.ReadAllBytes(FontFile)));

@@ -40,11 +40,11 @@ static class Xnb
     }
 
     /// <summary>
-    /// A flat colour, 4×4 pixels of SurfaceFormat.Color.
+    /// A flat colour, Size×Size pixels of SurfaceFormat.Color.
     /// </summary>
-    public static byte[] Texture(uint Rgba)
+    public static byte[] Texture(uint Rgba, int Size)
     {
-        byte[] Pixels = new byte[4 * 4 * 4];
+        byte[] Pixels = new byte[Size * Size * 4];
         for (int i = 0; i < Pixels.Length; i += 4)
         {
             Pixels[i] = (byte)(Rgba >> 24);
@@ -52,7 +52,7 @@ static class Xnb
             Pixels[i + 2] = (byte)(Rgba >> 8);
             Pixels[i + 3] = (byte)Rgba;
         }
-        return Wrap(new[] { Reader("Texture2DReader") }, 0, W => { W.Write7BitEncodedInt(1); WriteTexture(W, 4, 4, Pixels); });
+        return Wrap(new[] { Reader("Texture2DReader") }, 0, W => { W.Write7BitEncodedInt(1); WriteTexture(W, Size, Size, Pixels); });
     }
 
     static void WriteTexture(BinaryWriter W, int Width, int Height, byte[] Pixels)
