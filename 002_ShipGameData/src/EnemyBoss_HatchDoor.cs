@@ -186,7 +186,7 @@ namespace ShipGameData
 
             if (HealthPercent < DAMAGE_STAGE_3)
             {
-                Weapon.SetRateOfFire(DAMAGE_STAGE_3_FIRE_RATE_LAUNCHER);
+                Weapon.SetRateOfFire(DAMAGE_STAGE_3_FIRE_RATE_TRACK);
                 // Caps only rise as health falls; the cap applies to the next release check.
                 MaxTroopsAllowed = 7;
 
@@ -198,7 +198,7 @@ namespace ShipGameData
             }
             else if (HealthPercent < DAMAGE_STAGE_2)
             {
-                Weapon.SetRateOfFire(DAMAGE_STAGE_2_FIRE_RATE_LAUNCHER);
+                Weapon.SetRateOfFire(DAMAGE_STAGE_2_FIRE_RATE_TRACK);
                 MaxTroopsAllowed = 6;
 
                 // Increment the smoke level
@@ -209,7 +209,7 @@ namespace ShipGameData
             }
             else if (HealthPercent < DAMAGE_STAGE_1)
             {
-                Weapon.SetRateOfFire(DAMAGE_STAGE_1_FIRE_RATE_LAUNCHER);
+                Weapon.SetRateOfFire(DAMAGE_STAGE_1_FIRE_RATE_TRACK);
                 MaxTroopsAllowed = 5;
 
                 // Spawn the smoke at the first dent

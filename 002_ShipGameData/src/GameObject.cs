@@ -207,13 +207,14 @@ namespace ShipGameData
         }
 
         /// <summary>
-        /// Both vectors must be unit length, or Acos can get a value outside -1..1 and return NaN.
+        /// Both vectors must be unit length; the dot product is clamped to -1..1, since rounding can
+        /// put it just outside, where Acos returns NaN.
         /// The result is in degrees, 0 to 180, and is negative when To lies to the right of From.
         /// For example, From forward and To right gives -90.
         /// </summary>
         public float DegreesBetweenVectors(Vector3 To, Vector3 From)
         {
-            float Angle = Vector3.Dot(To, From);
+            float Angle = MathHelper.Clamp(Vector3.Dot(To, From), -1.0f, 1.0f);
             Angle = (float)Math.Acos((double)Angle);
             Angle = MathHelper.ToDegrees(Angle);
 

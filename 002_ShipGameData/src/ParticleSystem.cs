@@ -155,9 +155,8 @@ namespace ShipGameData
                 {
                     pass.Apply();
 
-                    // This draws the full pool-sized array, which includes the unfilled default
-                    // vertices past NumActiveParticles.
-                    GlobalManagers.ParticleManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.PointList, ParticleVerticies, 0, ParticleVerticies.Length);
+                    // Only the filled vertices are drawn, not the default ones past NumActiveParticles.
+                    GlobalManagers.ParticleManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.PointList, ParticleVerticies, 0, NumActiveParticles);
                 }
             }
         }
@@ -204,17 +203,19 @@ namespace ShipGameData
         }
 
         /// <summary>
-        /// Particles are dropped once the index reaches the end. Because dying particles move the
-        /// index back, a slot can be reused while later slots are still live.
+        /// Particles are dropped once the index reaches the end. Dying particles move the index
+        /// back, so live slots after it are stepped over rather than overwritten.
         /// </summary>
         public virtual void AddParticle(Particle NewParticle)
         {
+            while (FirstAvailableParticleIndex < MAX_PARTICLES && Particles[FirstAvailableParticleIndex].bIsActive)
+                FirstAvailableParticleIndex++;
+
             if (FirstAvailableParticleIndex >= MAX_PARTICLES)
                 return;
 
             Particles[FirstAvailableParticleIndex] = NewParticle;
             Particles[FirstAvailableParticleIndex].bIsActive = true;
-            // The index is advanced past this slot without checking whether the next slot is free.
             FirstAvailableParticleIndex++;
         }
 

@@ -61,9 +61,11 @@ namespace ShipGameData
                 bSaveRequested = false;
 
                 // A cancelled selector leaves StorageDevice null, so saving is skipped until a
-                // later request.
+                // later request. No device was held, so the stored scores were never loaded: they
+                // are merged in first, or the save would overwrite them.
                 if (StorageDevice != null && StorageDevice.IsConnected)
                 {
+                    FinalizeScoreLoading();
                     FinalizeScoreSaving();
                 }
             }
@@ -137,7 +139,8 @@ namespace ShipGameData
             }
 
             // Save the data to the container
-            StorageContainer Container = StorageDevice.OpenContainer("Melmelin");
+            // Disposed when the method ends, also when writing or reading throws.
+            using StorageContainer Container = StorageDevice.OpenContainer("Melmelin");
             // The same container and file name are used for loading; changing one breaks reading
             // old saves.
             string FileName = Path.Combine(Container.Path, "ScoreTable.sko");
@@ -153,7 +156,7 @@ namespace ShipGameData
             }
 
             // Load the data from the container
-            StorageContainer Container = StorageDevice.OpenContainer("Melmelin");
+            using StorageContainer Container = StorageDevice.OpenContainer("Melmelin");
             string FileName = Path.Combine(Container.Path, "ScoreTable.sko");
             // A missing file keeps the current in-memory table.
             if (!File.Exists(FileName))
@@ -162,8 +165,10 @@ namespace ShipGameData
                 return;
             }
 
-            // Replaces the table wholesale, dropping any score added before the load finished.
-            Scores = (List<ScoreData>)XML_IO.LoadData_XBOX(FileName, Scores.GetType());
+            // The stored scores go before any added before the load finished, and the table is
+            // sorted again.
+            Scores.InsertRange(0, (List<ScoreData>)XML_IO.LoadData_XBOX(FileName, Scores.GetType()));
+            SortScores();
             Container.Dispose();
         }
 

@@ -109,11 +109,13 @@ namespace ShipGameData
                     {
                         ElapsedTime += (int)gameTime.ElapsedGameTime.Milliseconds;
                         int NewAlpha = (int)((PAUSE_ALPHA * (float)ElapsedTime) / (float)PAUSE_FADE_IN);
-                        // As with the pause screen, the last step to full alpha is skipped; the
-                        // backdrop stops just below 255.
+                        // The last step writes full alpha to the backdrop and the exit option
+                        // before going idle.
                         if (NewAlpha >= PAUSE_ALPHA)
                         {
                             State = PauseState.Idle;
+                            RenderColor.A = PAUSE_ALPHA;
+                            Selector.RenderColor.A = Exit.RenderColor.A = PAUSE_OPTIONS_ALPHA;
                             return;
                         }
                         RenderColor.A = (byte)NewAlpha;

@@ -266,9 +266,9 @@ namespace ShipGameData
             {
                 IsPositive = true;
             }
-            // Acos gives 0 to 180 degrees and needs a unit vector; a dot product slightly outside
-            // -1 to 1 yields NaN.
-            float CosTheta = Vector3.Dot(Owner.Orientation.Forward, ShotOrientation);
+            // Acos gives 0 to 180 degrees and needs a unit vector; a dot product that rounding puts
+            // slightly outside -1 to 1 would yield NaN, so it is clamped.
+            float CosTheta = MathHelper.Clamp(Vector3.Dot(Owner.Orientation.Forward, ShotOrientation), -1.0f, 1.0f);
             float RadianAngle = (float)Math.Acos(CosTheta);
             float AngleToReachTarget = 0.0f;
 

@@ -7,11 +7,12 @@ namespace ShipGameData
 {
     public class XML_IO
     {
+        // Each stream is a using declaration, so it is closed also when (de)serializing throws.
         public static void SaveData(string Filename, object Data)
         {
             // File.Create truncates an existing file, so an older, longer save leaves no bytes
             // behind.
-            Stream TextWriter = File.Create(Filename);
+            using Stream TextWriter = File.Create(Filename);
             // The serializer is built from the runtime type of Data, so loading must pass that
             // same type. A null Data throws here.
             XmlSerializer Serializer = new XmlSerializer(Data.GetType());
@@ -21,7 +22,7 @@ namespace ShipGameData
 
         public static object LoadData(string FileName, Type DataType)
         {
-            Stream TextReader = File.OpenRead(FileName);
+            using Stream TextReader = File.OpenRead(FileName);
             XmlSerializer Serializer = new XmlSerializer(DataType);
             object NewData = Serializer.Deserialize(CreateSafeReader(TextReader));
             TextReader.Close();
@@ -32,7 +33,7 @@ namespace ShipGameData
         //Overload for XBOX
         public static void SaveData_XBOX(string Filename, object Data)
         {
-            Stream TextWriter = File.Open(Filename, FileMode.OpenOrCreate);
+            using Stream TextWriter = File.Open(Filename, FileMode.OpenOrCreate);
             XmlSerializer Serializer = new XmlSerializer(Data.GetType());
             Serializer.Serialize(TextWriter, Data);
             // OpenOrCreate keeps the old file length. Cutting the file at the write position drops
@@ -46,7 +47,7 @@ namespace ShipGameData
         {
             // With OpenOrCreate, a missing file is created empty instead of raising a
             // file-not-found error.
-            Stream TextReader = File.Open(FileName, FileMode.OpenOrCreate, FileAccess.Read);
+            using Stream TextReader = File.Open(FileName, FileMode.OpenOrCreate, FileAccess.Read);
             XmlSerializer Serializer = new XmlSerializer(DataType);
             object NewData = Serializer.Deserialize(CreateSafeReader(TextReader));
             TextReader.Close();

@@ -168,6 +168,16 @@ public class JobTests
 
         Fixture.Until(() => Pods[1].IsDisabled, 400);
         Assert.NotEmpty(Objects<Enemy_FlyByToPoint>());
+
+        // One that reaches its screen point turns to its exit, its heading a number all the way.
+        Fixture.StartQuietLevel1();
+        Enemy_FlyByToPoint ToPoint = (Enemy_FlyByToPoint)GlobalManagers.ObjectManager.Spawn(typeof(Enemy_FlyByToPoint), GlobalManagers.CameraManager.LookAt + new Vector3(0, 0, -250));
+        ToPoint.TravelPoint = 1;
+        ToPoint.ExitDecision = 0;
+        ToPoint.bDoCollision = false;
+        Fixture.Until(() => Field<object>(ToPoint, "CurState").ToString() == "TravelingToEnd", 600);
+        Fixture.Frames(200);
+        Assert.False(float.IsNaN(ToPoint.Rotation.Y));
     }
 
     /// <summary>
@@ -433,11 +443,24 @@ public class JobTests
         PlayerShip Ship = Fixture.StartLevel1();
         Ship.Score = 4321;
         Fixture.ExitFromPause();
-        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Fixture.SaveFolder, "SavedGames", "Melmelin", "ScoreTable.sko")));
+        string Folder = System.IO.Path.Combine(Fixture.SaveFolder, "SavedGames", "Melmelin");
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Folder, "ScoreTable.sko")));
+
+        // A game that ends before a new table has loaded adds its score to the saved ones.
+        Ship = Fixture.StartLevel1();
+        GlobalManagers.GameManager.Scores = new ScoreTable();
+        Ship.Score = 55;
+        Fixture.ExitFromPause();
 
         // A new table, as at the next start, loads the saved file after its start-up delay.
         GlobalManagers.GameManager.Scores = new ScoreTable();
         Fixture.Until(() => GlobalManagers.GameManager.Scores.Scores.Any(s => s.Score == 4321), 200);
+        Assert.Contains(GlobalManagers.GameManager.Scores.Scores, s => s.Score == 55);
+
+        // Loading a file that is not there fails and leaves it free to be written.
+        string Missing = System.IO.Path.Combine(Folder, "Missing.sko");
+        Assert.ThrowsAny<InvalidOperationException>(() => XML_IO.LoadData_XBOX(Missing, typeof(List<ScoreTable.ScoreData>)));
+        XML_IO.SaveData_XBOX(Missing, new List<ScoreTable.ScoreData>());
 
         Fixture.Tap(Keys.Down);
         Fixture.Tap(Keys.A);
@@ -500,5 +523,20 @@ public class JobTests
         Fixture.Frames(5);
         Assert.True(Explosion.bIsActive);
         Fixture.Until(() => !ParticleSystems().Contains(Explosion), 120);
+
+        // A particle dying moves the free index back; the next ones step over live slots.
+        ParticleSystem Pool = new ParticleSystem();
+        Pool.Init();
+        Particle[] First = { new Particle { Life = 1000 }, new Particle { Life = 10 }, new Particle { Life = 1000 } };
+        foreach (Particle Each in First)
+        {
+            Pool.AddParticle(Each);
+        }
+        Pool.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
+        Pool.AddParticle(new Particle { Life = 1000 });
+        Pool.AddParticle(new Particle { Life = 1000 });
+        Particle[] Live = Field<Particle[]>(Pool, "Particles").Where(Each => Each.bIsActive).ToArray();
+        Assert.Equal(4, Live.Length);
+        Assert.Contains(First[2], Live);
     }
 }

@@ -146,16 +146,18 @@ public class RuleTests
 
         EnemyBoss_HatchDoor Hatch = Spawn<EnemyBoss_HatchDoor>(OnScreen);
         int[] Troops = new int[3];
-        float[] Smoke = new float[3];
+        float[] Smoke = new float[3], Track = new float[3];
         for (int Stage = 0; Stage < 3; Stage++)
         {
             // Down to 70%, 45% and 20% of full health.
             Hatch.TakeDamage(Stage == 0 ? Stats.Health_HatchDoor * 30 / 100 : Stats.Health_HatchDoor * 25 / 100, null);
             Troops[Stage] = Field<int>(Hatch, "MaxTroopsAllowed");
             Smoke[Stage] = ParticleSystems().OfType<Smoke_ParticleSystem>().Single(s => s.AttachedTo == Hatch).ScaleEnd;
+            Track[Stage] = Field<float>(Hatch.Weapon, "FireRate_InMS");
         }
         Assert.Equal(new[] { 5, 6, 7 }, Troops);
         Assert.Equal(new[] { 10f, 20f, 35f }, Smoke);
+        Assert.Equal(new[] { 400f, 300f, 200f }, Track);
         Hatch.bDestroy = true;
 
         EnemyBoss_MissileShooter Shooter = Spawn<EnemyBoss_MissileShooter>(OnScreen);

@@ -46,9 +46,10 @@ namespace ShipGameData.Managers
 					if (ObjectList[i].bDestroy == true)
 					{
 						ObjectList[i].OnDestroy();
-						// Removing at i shifts the next object into slot i and the loop's ++i
-						// skips it for this frame.
+						// Removing at i shifts the next object into slot i; stepping i back
+						// keeps the loop's ++i from skipping it this frame.
 						ObjectList.RemoveAt(i);
+						--i;
 					}
 				}
 			}
