@@ -44,8 +44,7 @@ namespace ShipGameData
 
         private const float BULLET_SPEED = 250f;
         /// <summary>
-        /// Health fractions that step up the smoke effect in TakeDamage; DAMAGE_STAGE_3 is also
-        /// reused as a screen fraction and a speed factor.
+        /// Health fractions that step up the smoke effect in TakeDamage.
         /// </summary>
         private const float DAMAGE_STAGE_1 = 0.75f;
         private const float DAMAGE_STAGE_2 = 0.5f;
@@ -71,7 +70,7 @@ namespace ShipGameData
             ElapsedTime = 0;
 
             // Center point is 25% down and 50% across; on an 800x600 viewport this is (400, 150).
-            float Y = GlobalManagers.Graphics.GraphicsDevice.Viewport.Height * DAMAGE_STAGE_3;
+            float Y = GlobalManagers.Graphics.GraphicsDevice.Viewport.Height * 0.25f;
             float X = GlobalManagers.Graphics.GraphicsDevice.Viewport.Width * 0.5f;
             ScreenOrigin = new Point((int)X, (int)Y);
 
@@ -115,7 +114,7 @@ namespace ShipGameData
                             Diff.Normalize();
 
                             // Approach runs at a quarter of ShipSpeed, 350 * 0.25 = 87.5.
-                            Velocity = Diff * ShipSpeed * DAMAGE_STAGE_3;
+                            Velocity = Diff * ShipSpeed * 0.25f;
                         }
                         else
                         {
@@ -249,7 +248,7 @@ namespace ShipGameData
                         {
                             // A negative screen Y places the ship above the top edge before it
                             // flies back to the center.
-                            Y = -GlobalManagers.Graphics.GraphicsDevice.Viewport.Height * DAMAGE_STAGE_3;
+                            Y = -GlobalManagers.Graphics.GraphicsDevice.Viewport.Height * 0.25f;
                             X = GlobalManagers.Graphics.GraphicsDevice.Viewport.Width * 0.5f;
                             WorldCoords = GlobalManagers.CameraManager.ScreenToWorldCoords(new Point((int)X, (int)Y));
 

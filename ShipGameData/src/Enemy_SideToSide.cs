@@ -19,8 +19,7 @@ namespace ShipGameData
             Scale = 5.0f;
             ModelType = ModelType.MODEL_RazorShip;
             BaseTextureID = TextureType.TEXTURE_Ship_Razor;
-            // The strafe distance constant doubles as the ship speed.
-            ShipSpeed = MAX_STRAFE_DISTANCE;
+            ShipSpeed = 50.0f;
             CollisionSphere.Radius = 10.0f;
             Health = GlobalManagers.GameManager.GameStats.Health_Razor;
 

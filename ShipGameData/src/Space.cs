@@ -10,8 +10,7 @@ namespace ShipGameData
     internal class Space : GroundPiece
     {
         /// <summary>
-        /// Used both as the spawn interval in milliseconds and as the exclusive upper asteroid
-        /// speed.
+        /// Spawn interval in milliseconds.
         /// </summary>
         private const int ASTEROID_RATE = 200;
 
@@ -90,7 +89,7 @@ namespace ShipGameData
             float RandomZ = Position.Z - 100.0f;
 
             // Pick a random speed
-            float Speed = GlobalManagers.RandClass.Next(10, ASTEROID_RATE);
+            float Speed = GlobalManagers.RandClass.Next(10, 200);
 
             // Pick a random scale of at least 0.3f but less than 2.0f
             float NewScale = (GlobalManagers.RandClass.Next(3,20) * 0.1f);

@@ -135,9 +135,8 @@ namespace ShipGameData
                 {
                 case 0:
                     // The first pip of each group is placed at Y 0.75 of its slot, and each later
-                    // pip sits INDICATOR_SPACING higher: 0.75, 0.495, 0.24, -0.015. PANEL_POS_X is
-                    // reused here as the slot-relative X.
-                    PositionByPercent = new Vector2(PANEL_POS_X, 0.75f);
+                    // pip sits INDICATOR_SPACING higher: 0.75, 0.495, 0.24, -0.015.
+                    PositionByPercent = new Vector2(0.7f, 0.75f);
                     WeaponLevelIndicators[i].SetPositionByPercent(PositionByPercent);
                     break;
                 case 1:

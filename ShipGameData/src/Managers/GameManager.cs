@@ -14,8 +14,7 @@ namespace ShipGameData.Managers
     public class GameManager
     {
         /// <summary>
-        /// Only levels 1 to 4 are mapped to files in LoadNextLevel; this constant also serves as
-        /// the 10% cutoff for life drops in SpawnPowerup.
+        /// Only levels 1 to 4 are mapped to files in LoadNextLevel.
         /// </summary>
         public const int MAX_LEVELS = 10;
         public const string LEVEL_EXT = ".xml";
@@ -323,7 +322,7 @@ namespace ShipGameData.Managers
                 int Type = GlobalManagers.RandClass.Next(100);
                 // Type ranges out of 0 to 99: below 10 life (10%), 10 to 24 shield (15%), 25 to 39
                 // bomb (15%), 40 to 69 health (30%), 70 to 99 weapon upgrade (30%).
-                if (Type < MAX_LEVELS)
+                if (Type < 10)
                 {
                     NewPowerup.Type = PowerupType.POWERUP_Life;
                     NewPowerup.BaseTextureID = TextureType.TEXTURE_PowerupLife;
