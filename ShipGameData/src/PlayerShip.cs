@@ -265,8 +265,8 @@ namespace ShipGameData
             // a (51, 43) offset. It assumes that resolution.
             int Width = 1177;
             int Height = 633;
-            int x = (int)((1280 - Width) * 0.5f);
-            int y = (int)((720 - Height) * 0.5f);
+            int x = (int)((Managers.UIManager.DEFAULT_SCREEN_WIDTH - Width) * 0.5f);
+            int y = (int)((Managers.UIManager.DEFAULT_SCREEN_HEIGHT - Height) * 0.5f);
             Rectangle SafeRegion = new Rectangle(x, y, Width, Height);
 
             Vector2 Pos = GlobalManagers.CameraManager.WorldToScreenCoords(TestPos);

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using ShipGameData.Managers;
 
 namespace ShipGameData
 {
@@ -76,8 +77,8 @@ namespace ShipGameData
         public void SetSizeByPixels(int PixelWidth, int PixelHeight)
         {
             // Assumes the default window size
-            Size.X = (float)PixelWidth / (float)1280;
-            Size.Y = (float)PixelHeight / (float)720;
+            Size.X = PixelWidth / UIManager.DEFAULT_SCREEN_WIDTH;
+            Size.Y = PixelHeight / UIManager.DEFAULT_SCREEN_HEIGHT;
         }
 
         public Vector2 GetPosition()
@@ -105,7 +106,7 @@ namespace ShipGameData
 
         public Vector2 ConvertToPixel(Vector2 Vec, int Width, int Height)
         {
-            return new Vector2(Vec.X * (float)Width, Vec.Y * (float)Height);
+            return new Vector2(Vec.X * Width, Vec.Y * Height);
         }
 
         public Vector2 GetTextureScale(Texture2D Texture)
@@ -122,8 +123,8 @@ namespace ShipGameData
             // unchanged.
             if (Parent == null)
             {
-                Position.X = NewPosition.X / (float)1280;
-                Position.Y = NewPosition.Y / (float)720;
+                Position.X = NewPosition.X / UIManager.DEFAULT_SCREEN_WIDTH;
+                Position.Y = NewPosition.Y / UIManager.DEFAULT_SCREEN_HEIGHT;
             }
 
         }
