@@ -11,11 +11,11 @@ namespace ShipGameData
 {
     /// <summary>
     /// Scrolling water ground moving +Z at 150 units per second, which also spawns gas clouds every
-    /// ASTEROID_RATE ms.
+    /// CLOUD_RATE ms.
     /// </summary>
     class MountainGround : GroundPiece
     {
-        private const int ASTEROID_RATE = 2000; //ms 
+        private const int CLOUD_RATE = 2000; //ms 
 
         private int ElapsedTime;
 
@@ -105,7 +105,7 @@ namespace ShipGameData
                 // Uses the millisecond component only; a reset to zero drops any overshoot, so the
                 // real interval is a little over 2000 ms.
                 ElapsedTime += gameTime.ElapsedGameTime.Milliseconds;
-                if (ElapsedTime > ASTEROID_RATE)
+                if (ElapsedTime > CLOUD_RATE)
                 {
                     ElapsedTime = 0;
 

@@ -49,8 +49,8 @@ namespace ShipGameData
 
             if (HitObject is EnemyShip && Shooter is PlayerShip)
             {
-                EnemyShip ThePlayer = (EnemyShip)HitObject;
-                ThePlayer.TakeDamage(Damage, this);
+                EnemyShip TheEnemy = (EnemyShip)HitObject;
+                TheEnemy.TakeDamage(Damage, this);
                 this.bDestroy = true;
             }
 

@@ -140,15 +140,15 @@ namespace ShipGameData
 
             // Don't spawn a cloud on the same sorta position as another cloud - pick
             // a random location then check the list of clouds for one that already exists.
-            List<GameObject> ExistingAsteroids = new List<GameObject>();
-            GlobalManagers.ObjectManager.GetObjectsByClass(typeof(GasClouds), out ExistingAsteroids);
+            List<GameObject> ExistingClouds = new List<GameObject>();
+            GlobalManagers.ObjectManager.GetObjectsByClass(typeof(GasClouds), out ExistingClouds);
 
             // Check the existing clouds against the new location
-            foreach (GasClouds CurAsteroid in ExistingAsteroids)
+            foreach (GasClouds CurCloud in ExistingClouds)
             {
                 // Only height is compared: a new cloud is refused if any cloud lies within 3 units
                 // on Y, whatever its X or Z.
-                if (MathHelper.Distance(CurAsteroid.Position.Y, RandomY) < 3.0f)
+                if (MathHelper.Distance(CurCloud.Position.Y, RandomY) < 3.0f)
                 {
                     System.Diagnostics.Debug.Print("Asteroid Killed");
                     return null;
@@ -156,21 +156,21 @@ namespace ShipGameData
             }
 
             // Spawn the new cloud
-            GasClouds NewAsteroid = GlobalManagers.ObjectManager.Spawn(typeof(GasClouds), NewPos) as GasClouds;
-            NewAsteroid.Velocity = new Vector3(0.0f, 0, Speed);
-            NewAsteroid.Scale = NewScale;
-            NewAsteroid.ModelRotation.Y = MathHelper.ToRadians(YRot);
+            GasClouds NewCloud = GlobalManagers.ObjectManager.Spawn(typeof(GasClouds), NewPos) as GasClouds;
+            NewCloud.Velocity = new Vector3(0.0f, 0, Speed);
+            NewCloud.Scale = NewScale;
+            NewCloud.ModelRotation.Y = MathHelper.ToRadians(YRot);
 
             // Color them green 50/50
             bool bGetsGreenGas = GlobalManagers.RandClass.Next(0, 2) == 1;
             if (bGetsGreenGas)
             {
-                NewAsteroid.BaseTextureID = TextureType.TEXTURE_GasCloudsGreen;
+                NewCloud.BaseTextureID = TextureType.TEXTURE_GasCloudsGreen;
                 // Content must be reloaded for the changed texture ID to take effect.
-                NewAsteroid.ReloadContent();
+                NewCloud.ReloadContent();
             }
 
-            return NewAsteroid;
+            return NewCloud;
         }
 
         public override void Update( Microsoft.Xna.Framework.GameTime gameTime )
