@@ -10,7 +10,7 @@ namespace ShipGameData
         {
             base.Initialize();
 
-            this.ModelType = global::ModelType.MODEL_DesertGround;
+            this.ModelType = ModelType.MODEL_DesertGround;
             // Length of one ground piece in world units.
             Length = 900f;
         }

@@ -57,7 +57,7 @@ namespace ShipGameData
             base.Initialize();
 
             Scale = 25.0f;
-            this.ModelType = global::ModelType.MODEL_AdvancedFighterShip;
+            this.ModelType = ModelType.MODEL_AdvancedFighterShip;
             BaseTextureID = TextureType.TEXTURE_AdvancedFighter;
 
             ShipSpeed = 350f;

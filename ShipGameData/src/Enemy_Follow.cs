@@ -31,10 +31,10 @@ namespace ShipGameData
 			Target = GlobalManagers.GameManager.PlayerShip;
 			TargetOffset = new Vector3(0, 0, -50);
 
-			Weapon = new ShipGameData.Weapons.EnemyWeapon_Track();
+			Weapon = new EnemyWeapon_Track();
 			Weapon.AssignOwner(this);
-			(Weapon as ShipGameData.Weapons.EnemyWeapon_Track).Target = GlobalManagers.GameManager.PlayerShip;
-			(Weapon as ShipGameData.Weapons.EnemyWeapon_Track).bLeadTarget = false;
+			(Weapon as EnemyWeapon_Track).Target = GlobalManagers.GameManager.PlayerShip;
+			(Weapon as EnemyWeapon_Track).bLeadTarget = false;
 		}
 
 		public override void Update(GameTime gameTime)

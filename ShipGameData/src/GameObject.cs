@@ -164,7 +164,7 @@ namespace ShipGameData
                             //Point Lights
                             for (int i = 0; i < GlobalManagers.LightManager.PointLights.Count; i++ )
                             {
-                                ShipGameData.Managers.PointLight CurrentLight = GlobalManagers.LightManager.PointLights[i];
+                                PointLight CurrentLight = GlobalManagers.LightManager.PointLights[i];
                                 if (CurrentLight.bEnabled == true)
                                 {
                                     effect.Parameters["xLightPos"].SetValue(CurrentLight.Position);

@@ -20,7 +20,7 @@ namespace ShipGameData
             // Half size, tipped -90 degrees on X so the model faces the camera.
             Scale = 0.5f;
 
-            this.ModelType = global::ModelType.MODEL_Powerup1;
+            this.ModelType = ModelType.MODEL_Powerup1;
 
             Rotation.X = MathHelper.ToRadians(-90.0f);
 

@@ -19,7 +19,7 @@ namespace ShipGameData
             base.Initialize();
 
             Health = GlobalManagers.GameManager.GameStats.Health_Shield;
-            this.ModelType = global::ModelType.MODEL_Shield;
+            this.ModelType = ModelType.MODEL_Shield;
             BaseTextureID = TextureType.TEXTURE_Shield;
 
             bRenderInAlpha = true;

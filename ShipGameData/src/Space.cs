@@ -173,7 +173,7 @@ namespace ShipGameData
             return NewCloud;
         }
 
-        public override void Update( Microsoft.Xna.Framework.GameTime gameTime )
+        public override void Update( GameTime gameTime )
         {
             base.Update( gameTime );
 

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using ShipGameData;
 using ShipGameData.Managers;
 
 namespace ShipGameData
@@ -13,7 +12,7 @@ namespace ShipGameData
 
             Scale = 0.75f;
 
-            ModelType = global::ModelType.MODEL_SpreadBullet;
+            ModelType = ModelType.MODEL_SpreadBullet;
             BaseTextureID = TextureType.TEXTURE_Projectile_Spread;
             bRenderInAlpha = false;
         }

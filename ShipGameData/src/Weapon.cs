@@ -23,7 +23,7 @@ namespace ShipGameData
         public virtual void Init()
         {
             ProjectileClass = typeof(Projectile);
-            SoundID = global::SoundID.SOUND_Invalid; 
+            SoundID = SoundID.SOUND_Invalid; 
         }
 
         public virtual void TogglePowerMode()
@@ -114,25 +114,25 @@ namespace ShipGameData
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_1_1_P : WeaponID.WEAPON_1_1_W;
-                                    SoundID = global::SoundID.SOUND_StraightShot_Level1;
+                                    SoundID = SoundID.SOUND_StraightShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_1_2_P : WeaponID.WEAPON_1_2_W;
-                                    SoundID = global::SoundID.SOUND_StraightShot_Level2;
+                                    SoundID = SoundID.SOUND_StraightShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_1_3_P : WeaponID.WEAPON_1_3_W;
-                                    SoundID = global::SoundID.SOUND_StraightShot_Level3;
+                                    SoundID = SoundID.SOUND_StraightShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_1_4_P : WeaponID.WEAPON_1_4_W;
-                                    SoundID = global::SoundID.SOUND_StraightShot_Level4;
+                                    SoundID = SoundID.SOUND_StraightShot_Level4;
                                 }
                                 break;
                         }
@@ -145,25 +145,25 @@ namespace ShipGameData
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_2_1_P : WeaponID.WEAPON_2_1_W;
-                                    SoundID = global::SoundID.SOUND_SpreadShot_Level1;
+                                    SoundID = SoundID.SOUND_SpreadShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_2_2_P : WeaponID.WEAPON_2_2_W;
-                                    SoundID = global::SoundID.SOUND_SpreadShot_Level2;
+                                    SoundID = SoundID.SOUND_SpreadShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_2_3_P : WeaponID.WEAPON_2_3_W;
-                                    SoundID = global::SoundID.SOUND_SpreadShot_Level3;
+                                    SoundID = SoundID.SOUND_SpreadShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_2_4_P : WeaponID.WEAPON_2_4_W;
-                                    SoundID = global::SoundID.SOUND_SpreadShot_Level4;
+                                    SoundID = SoundID.SOUND_SpreadShot_Level4;
                                 }
                                 break;
                         }
@@ -176,25 +176,25 @@ namespace ShipGameData
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_3_1_P : WeaponID.WEAPON_3_1_W;
-                                    SoundID = global::SoundID.SOUND_TrackShot_Level1;
+                                    SoundID = SoundID.SOUND_TrackShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_3_2_P : WeaponID.WEAPON_3_2_W;
-                                    SoundID = global::SoundID.SOUND_TrackShot_Level2;
+                                    SoundID = SoundID.SOUND_TrackShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_3_3_P : WeaponID.WEAPON_3_3_W;
-                                    SoundID = global::SoundID.SOUND_TrackShot_Level3;
+                                    SoundID = SoundID.SOUND_TrackShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_3_4_P : WeaponID.WEAPON_3_4_W;
-                                    SoundID = global::SoundID.SOUND_TrackShot_Level4;
+                                    SoundID = SoundID.SOUND_TrackShot_Level4;
                                 }
                                 break;
                         }
@@ -207,25 +207,25 @@ namespace ShipGameData
                             case WeaponLevel.WEAPON_LEVEL_1:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_4_1_P : WeaponID.WEAPON_4_1_W;
-                                    SoundID = global::SoundID.SOUND_RTShot_Level1;
+                                    SoundID = SoundID.SOUND_RTShot_Level1;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_2:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_4_2_P : WeaponID.WEAPON_4_2_W;
-                                    SoundID = global::SoundID.SOUND_RTShot_Level2;
+                                    SoundID = SoundID.SOUND_RTShot_Level2;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_3:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_4_3_P : WeaponID.WEAPON_4_3_W;
-                                    SoundID = global::SoundID.SOUND_RTShot_Level3;
+                                    SoundID = SoundID.SOUND_RTShot_Level3;
                                 }
                                 break;
                             case WeaponLevel.WEAPON_LEVEL_4:
                                 {
                                     ID = bIsPower ? WeaponID.WEAPON_4_4_P : WeaponID.WEAPON_4_4_W;
-                                    SoundID = global::SoundID.SOUND_RTShot_Level4;
+                                    SoundID = SoundID.SOUND_RTShot_Level4;
                                 }
                                 break;
                         }
@@ -286,7 +286,7 @@ namespace ShipGameData
         private void SetDamage(Projectile Shot)
         {
             // IsSubclassOf excludes EnemyBoss itself; only derived boss types get boss damage.
-            if (Owner.GetType().IsSubclassOf(typeof(ShipGameData.EnemyBoss)))
+            if (Owner.GetType().IsSubclassOf(typeof(EnemyBoss)))
             {
                 Shot.Damage = GlobalManagers.GameManager.GameStats.BulletDamage_EnemyBossShot;
             }

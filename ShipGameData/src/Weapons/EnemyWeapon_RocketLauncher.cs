@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using ShipGameData;
 
 namespace ShipGameData.Weapons
 {
