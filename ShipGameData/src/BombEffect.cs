@@ -58,9 +58,8 @@ namespace ShipGameData
             if (BlastTime > 250 && !bHasBlastedEnemies)
             {
                 //update enemy ships first
-                List<GameObject> EnemyShipsWithinRadius = new List<GameObject>();
+                List<GameObject> EnemyShipsWithinRadius;
 
-                // The out argument replaces the list allocated just above it.
                 GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(EnemyShip),
                                                                 GlobalManagers.GameManager.PlayerShip.Position,
                                                                 BOMB_RADIUS,
@@ -72,7 +71,7 @@ namespace ShipGameData
                 }
 
                 //update missiles next
-                List<GameObject> EnemyMissilesWithinRadius = new List<GameObject>();
+                List<GameObject> EnemyMissilesWithinRadius;
 
                 GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(Missile),
                                                                 GlobalManagers.GameManager.PlayerShip.Position,
@@ -85,7 +84,7 @@ namespace ShipGameData
                 }
 
                 //update projectiles
-                List<GameObject> EnemyProjectilesWithinRadius = new List<GameObject>();
+                List<GameObject> EnemyProjectilesWithinRadius;
 
                 GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(Projectile),
                                                                 GlobalManagers.GameManager.PlayerShip.Position,
@@ -107,7 +106,7 @@ namespace ShipGameData
             {
                 // FADE_IN_TIME is 1 ms, so the first frame already goes past 255 (16 ms gives
                 // 4080). Fade-in ends at once and ElapsedTime restarts for the fade-out.
-                int CurrentFlashAlpha = (int)((255f * (float)ElapsedTime) / (float)FADE_IN_TIME);
+                int CurrentFlashAlpha = (int)((255f * ElapsedTime) / FADE_IN_TIME);
 
                 if (CurrentFlashAlpha >= 255)
                 {
@@ -124,7 +123,7 @@ namespace ShipGameData
             {
                 // Fade-out lasts 1000 ms. After 500 ms the alpha is 255 − 127.5, which truncates
                 // to 127.
-                int CurrentFlashAlpha = (int)(255f - ((255f * (float)ElapsedTime) / (float)FADE_OUT_TIME));
+                int CurrentFlashAlpha = (int)(255f - ((255f * ElapsedTime) / FADE_OUT_TIME));
 
                 if (CurrentFlashAlpha <= 0)
                 {

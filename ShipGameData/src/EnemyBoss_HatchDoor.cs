@@ -182,7 +182,7 @@ namespace ShipGameData
             base.TakeDamage(DamageAmount, Projectile);
 
             // Fraction of full health, e.g. 300 of 1000 gives 0.3, which lands in stage 2.
-            float HealthPercent = ((float)Health) / ((float)GlobalManagers.GameManager.GameStats.Health_HatchDoor);
+            float HealthPercent = (float)Health / GlobalManagers.GameManager.GameStats.Health_HatchDoor;
 
             if (HealthPercent < DAMAGE_STAGE_3)
             {

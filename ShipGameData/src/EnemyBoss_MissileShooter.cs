@@ -86,7 +86,7 @@ namespace ShipGameData
 
             // Divides by the same stat that Initialize copied into Health, so the fraction starts
             // at 1.
-            float HealthPercentage = (float)Health / (float)GlobalManagers.GameManager.GameStats.Health_MissileShooter;
+            float HealthPercentage = (float)Health / GlobalManagers.GameManager.GameStats.Health_MissileShooter;
 
             if (HealthPercentage < DAMAGE_STAGE_3)
             {

@@ -83,7 +83,7 @@ namespace ShipGameData
                     // Rounding can put the dot product of two unit vectors just past one, where
                     // Acos gives NaN; the clamp keeps it in range.
                     float Angle = MathHelper.Clamp(Vector3.Dot(ToEnd, ForwardVect), -1.0f, 1.0f);
-                    Angle = (float)Math.Acos((double)Angle);
+                    Angle = (float)Math.Acos(Angle);
                     // The turn rate grows with the angle off target. At 0.5 rad off and 1/60 s,
                     // the turn is 0.5 × 3.49 × 0.0167 ≈ 0.029 rad.
                     float TotalAngle = Angle * MathHelper.ToRadians(200) * (float)gameTime.ElapsedGameTime.TotalSeconds;

@@ -215,7 +215,7 @@ namespace ShipGameData
         public float DegreesBetweenVectors(Vector3 To, Vector3 From)
         {
             float Angle = MathHelper.Clamp(Vector3.Dot(To, From), -1.0f, 1.0f);
-            Angle = (float)Math.Acos((double)Angle);
+            Angle = (float)Math.Acos(Angle);
             Angle = MathHelper.ToDegrees(Angle);
 
             Vector3 Cross = Vector3.Cross(From, Vector3.Up);

@@ -140,7 +140,7 @@ namespace ShipGameData
 			if(Shooter is PlayerShip)
 			{
 				//Apply damage to any enemy ships in the 75 unit radius
-				List<GameObject> NearbyObjects = new List<GameObject>();
+				List<GameObject> NearbyObjects;
 				GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(EnemyShip),Position, 75, out NearbyObjects);
 				for(int i = 0; i < NearbyObjects.Count; i++)
 				{

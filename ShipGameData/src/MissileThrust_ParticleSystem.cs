@@ -67,9 +67,8 @@ namespace ShipGameData
             NewParticle.StartFade = 1.0f;
             NewParticle.EndFade = 0.0f;
 
-            Vector3 Direction = new Vector3();
             // Particles travel backward along the missile's forward axis.
-            Direction = Vector3.Negate( ((Missile)AttachedTo).Orientation.Forward );
+            Vector3 Direction = Vector3.Negate( ((Missile)AttachedTo).Orientation.Forward );
 
             Matrix VelocityMat = Matrix.Identity;
             VelocityMat.Forward = Direction;

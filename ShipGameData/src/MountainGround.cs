@@ -51,18 +51,18 @@ namespace ShipGameData
         {
             // Scale ranges from 2.0 to 3.9 in steps of 0.1. The spawn Z sits 1.5 × ViewRadius ×
             // Scale beyond the look-at, so larger clouds start farther away.
-            float Scale = (float)(GlobalManagers.RandClass.Next(20, 40) * 0.1f);
-            float X = (float)GlobalManagers.RandClass.Next(-300, 300);
+            float Scale = GlobalManagers.RandClass.Next(20, 40) * 0.1f;
+            float X = GlobalManagers.RandClass.Next(-300, 300);
             // Next yields whole numbers from -50 to -1, so only 50 distinct heights exist.
             float Y = GlobalManagers.RandClass.Next(-50, 0);
-            float Z = (float)(GlobalManagers.CameraManager.LookAt.Z - (GlobalManagers.CameraManager.ViewRadius * 1.5f * Scale));
+            float Z = GlobalManagers.CameraManager.LookAt.Z - (GlobalManagers.CameraManager.ViewRadius * 1.5f * Scale);
             float ZVelocity = GlobalManagers.RandClass.Next(10, 30);
             float YRot = GlobalManagers.RandClass.Next(0, 360);
 
             Vector3 Position = new Vector3(X, Y, Z);
 
             //dont spam spawn. check for clouds near this spawn pos
-            List<GameObject> CloudsList = new List<GameObject>();
+            List<GameObject> CloudsList;
             GlobalManagers.ObjectManager.GetObjectsByClass(typeof(GasClouds), out CloudsList);
             // A cloud already within 1 unit of this height blocks the spawn, so each height holds
             // at most one cloud.

@@ -155,7 +155,7 @@ namespace ShipGameData
                     break;
                 case PauseState.FadingIn:
                     {
-                        ElapsedTime += (int)gameTime.ElapsedGameTime.Milliseconds;
+                        ElapsedTime += gameTime.ElapsedGameTime.Milliseconds;
                         // Alpha grows linearly with time; after 300 of the 600 ms the backdrop is
                         // at 75 of its 150 target.
                         int NewAlpha = (int)((PAUSE_ALPHA * (float)ElapsedTime) / (float)PAUSE_FADE_IN);
@@ -180,7 +180,7 @@ namespace ShipGameData
                     break;
                 case PauseState.FadingOut:
                     {
-                        ElapsedTime += (int)gameTime.ElapsedGameTime.Milliseconds;
+                        ElapsedTime += gameTime.ElapsedGameTime.Milliseconds;
                         // Fade-out starts from the full target, not the current alpha; after 250
                         // of 500 ms the backdrop is at 75.
                         int NewAlpha = (int)(PAUSE_ALPHA - (PAUSE_ALPHA * (float)ElapsedTime) / (float)PAUSE_FADE_OUT);

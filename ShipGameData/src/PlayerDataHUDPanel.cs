@@ -118,13 +118,13 @@ namespace ShipGameData
                 {
                     CurrentHealth -= HEALTH_DECREASE_RATE * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (CurrentHealth < GlobalManagers.GameManager.PlayerShip.Health)
-                        CurrentHealth = (float)GlobalManagers.GameManager.PlayerShip.Health;
+                        CurrentHealth = GlobalManagers.GameManager.PlayerShip.Health;
                 }
                 else
                 {
                     CurrentHealth += HEALTH_DECREASE_RATE * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (CurrentHealth > GlobalManagers.GameManager.PlayerShip.Health)
-                        CurrentHealth = (float)GlobalManagers.GameManager.PlayerShip.Health;
+                        CurrentHealth = GlobalManagers.GameManager.PlayerShip.Health;
                 }
             }
 

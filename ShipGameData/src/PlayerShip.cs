@@ -183,10 +183,7 @@ namespace ShipGameData
         public void ResetPlayerForNewLevel()
         {
             // A new level gets a new HUD and a new reticule.
-            HUD = null;
             HUD = new HUD();
-
-            Reticule = null;
             Reticule = new ReticuleUIObject();
         }
 
@@ -403,7 +400,7 @@ namespace ShipGameData
             Health += AmountToAdd;
 
             // Health stays within 0 to the configured player maximum.
-            Health = (int)MathHelper.Clamp(Health, 0, GlobalManagers.GameManager.GameStats.Health_Player);
+            Health = MathHelper.Clamp(Health, 0, GlobalManagers.GameManager.GameStats.Health_Player);
         }
         //============================================================
         // TakeDamage

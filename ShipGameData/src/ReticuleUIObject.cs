@@ -119,7 +119,7 @@ namespace ShipGameData
 
             // Zero motion refreshes only WorldPosition.
             UpdatePosition(Vector2.Zero);
-            List<GameObject> TargetList = new List<GameObject>();
+            List<GameObject> TargetList;
             GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(EnemyShip), WorldPosition, RETICULE_WORLD_RADIUS, out TargetList);
 
             if (TargetList.Count > 0)

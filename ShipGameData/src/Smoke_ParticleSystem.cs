@@ -60,13 +60,11 @@ namespace ShipGameData
 			Particle.StartFade = 1.0f;
 			Particle.EndFade = 0.0f;
 
-			Vector3 Velocity = new Vector3();
 			// Next's upper bound is exclusive, so each component falls in [-1.00, -0.01]; smoke
 			// always drifts toward negative X and negative Z.
 			float x = GlobalManagers.RandClass.Next(-100, 0) * .01f;
 			float z = GlobalManagers.RandClass.Next(-100, 0) * .01f;
-			Velocity = new Vector3(x, 0, z);
-			Particle.Velocity = Velocity;
+			Particle.Velocity = new Vector3(x, 0, z);
 
 			base.AddParticle(Particle);
 		}

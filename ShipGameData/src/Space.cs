@@ -140,7 +140,7 @@ namespace ShipGameData
 
             // Don't spawn a cloud on the same sorta position as another cloud - pick
             // a random location then check the list of clouds for one that already exists.
-            List<GameObject> ExistingClouds = new List<GameObject>();
+            List<GameObject> ExistingClouds;
             GlobalManagers.ObjectManager.GetObjectsByClass(typeof(GasClouds), out ExistingClouds);
 
             // Check the existing clouds against the new location

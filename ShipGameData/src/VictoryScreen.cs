@@ -107,7 +107,7 @@ namespace ShipGameData
                     break;
                 case PauseState.FadingIn:
                     {
-                        ElapsedTime += (int)gameTime.ElapsedGameTime.Milliseconds;
+                        ElapsedTime += gameTime.ElapsedGameTime.Milliseconds;
                         int NewAlpha = (int)((PAUSE_ALPHA * (float)ElapsedTime) / (float)PAUSE_FADE_IN);
                         // The last step writes full alpha to the backdrop and the exit option
                         // before going idle.

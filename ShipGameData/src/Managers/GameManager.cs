@@ -309,7 +309,7 @@ namespace ShipGameData.Managers
                 Powerup NewPowerup = GlobalManagers.ObjectManager.Spawn(typeof(Powerup), SpawnLocation) as Powerup;
 
                 // Just a quick physics update so it doesnt render on top of another powerup
-                List<GameObject> Result = new List<GameObject>();
+                List<GameObject> Result;
                 // Counts powerups already overlapping the spawn point, including the new one, so
                 // stacked drops are spread along Y.
                 GlobalManagers.ObjectManager.GetObjectsInRadius(typeof(Powerup), SpawnLocation, NewPowerup.CollisionSphere.Radius, out Result);
@@ -510,7 +510,6 @@ namespace ShipGameData.Managers
         /// <param name="Key"></param>
         public void OnButtonPressed(Buttons Key)
         {
-            GamePadState CurrentGamePadState = GlobalManagers.InputManager.GamePadState;
             // The Game state has no case, so buttons during play are not routed through here.
             switch (State)
             {

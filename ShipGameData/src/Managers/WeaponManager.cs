@@ -61,7 +61,6 @@ namespace ShipGameData.Managers
 
 			if (ActiveWeapon is WeaponStraight)
 			{
-				StraightWeapon = null;
 				StraightWeapon = new WeaponStraight();
 
 				ActiveWeapon = StraightWeapon;
@@ -71,7 +70,6 @@ namespace ShipGameData.Managers
 			}
 			else if (ActiveWeapon is WeaponSpread)
 			{
-				SpreadWeapon = null;
 				SpreadWeapon = new WeaponSpread();
 
 				ActiveWeapon = SpreadWeapon;
@@ -79,7 +77,6 @@ namespace ShipGameData.Managers
 			}
 			else if (ActiveWeapon is WeaponTrack)
 			{
-				TrackWeapon = null;
 				TrackWeapon = new WeaponTrack();
 
 				ActiveWeapon = TrackWeapon;
@@ -87,7 +84,6 @@ namespace ShipGameData.Managers
 			}
 			else if (ActiveWeapon is WeaponRobotron)
 			{
-				RobotronWeapon = null;
 				RobotronWeapon = new WeaponRobotron();
 
 				ActiveWeapon = RobotronWeapon;

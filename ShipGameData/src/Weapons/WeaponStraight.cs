@@ -137,9 +137,8 @@ namespace ShipGameData.Weapons
 
 			// Get our orientation vectors and side offsets
 			Matrix Orientation = Matrix.CreateRotationX(Rot.X) * Matrix.CreateRotationY(Rot.Y) * Matrix.CreateRotationZ(Rot.Z);
-			Vector3 Forward = Orientation.Forward;
 			Vector3 LeftSideOffset = Vector3.Negate(Orientation.Right) * LeftOffset;
-			Vector3 SpawnPos = LeftSideOffset + (Orientation.Right * Lat_Spacing * (float)ProjectileNumber);
+			Vector3 SpawnPos = LeftSideOffset + (Orientation.Right * Lat_Spacing * ProjectileNumber);
 
 			// Fire bullet
 			base.FireShot(Orientation.Forward, SpawnPos);

@@ -244,11 +244,11 @@ namespace ShipGameData.Weapons
         {
             // Enemy ships and missiles are merged into one candidate list, so homing shots can
             // also hit incoming missiles.
-            var Enemies = new List<GameObject>();
+            List<GameObject> Enemies;
             // Get the enemies as well as the missiles
             GlobalManagers.ObjectManager.GetObjectsByClass(typeof(EnemyShip), out Enemies);
             {
-                var MissileList = new List<GameObject>();
+                List<GameObject> MissileList;
                 GlobalManagers.ObjectManager.GetObjectsByClass(typeof(Missile), out MissileList);
 
                 for (int Index = 0; Index < MissileList.Count; ++Index)
