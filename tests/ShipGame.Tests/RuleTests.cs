@@ -8,7 +8,7 @@ using Xunit;
 using static GameFixture;
 
 /// <summary>
-/// The rules the jobs rest on: scoring, the score table, powerup drops, the bosses and the camera.
+/// The rules that play rests on: scoring, the score table, powerup drops, the bosses and the camera.
 /// </summary>
 [Collection("Game")]
 public class RuleTests

@@ -9,14 +9,15 @@ using Xunit;
 using static GameFixture;
 
 /// <summary>
-/// One test a job, driven through the keyboard controller as a player drives the game.
+/// One test for each thing a player does, driven through the keyboard controller as a player
+/// drives the game.
 /// </summary>
 [Collection("Game")]
-public class JobTests
+public class PlayTests
 {
     readonly GameFixture Fixture;
 
-    public JobTests(GameFixture fixture)
+    public PlayTests(GameFixture fixture)
     {
         Fixture = fixture;
     }
