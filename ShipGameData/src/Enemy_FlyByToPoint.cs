@@ -145,9 +145,8 @@ namespace ShipGameData
         void SetEndPosition()
         {
             Point ScreenPoint = new Point();
-            int EndPoint = ExitDecision;
             // Values outside 0 to 6 leave EndPosition as it was.
-            switch (EndPoint)
+            switch (ExitDecision)
             {
                 case 0:
                     // Exit 0 aims 2000 units along +Z from the current position.

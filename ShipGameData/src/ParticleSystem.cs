@@ -124,7 +124,7 @@ namespace ShipGameData
             Effect pEffect = GlobalManagers.ParticleManager.PointSpriteEffect; //shortcut ref to efect
 
             //set point sprite effects
-            pEffect.CurrentTechnique = GlobalManagers.ParticleManager.PointSpriteEffect.Techniques["PointSprites"];
+            pEffect.CurrentTechnique = pEffect.Techniques["PointSprites"];
             pEffect.Parameters["xWorld"].SetValue(Matrix.Identity);
             pEffect.Parameters["xView"].SetValue(GlobalManagers.CameraManager.ViewMatrix);
             pEffect.Parameters["xProjection"].SetValue(GlobalManagers.CameraManager.ProjectionMatrix);
